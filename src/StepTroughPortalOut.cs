@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Exit portal. Taking damage swaps it with the entry portal.
+/// </summary>
+public class StepTroughPortalOut : LivingEntity
+{
+    Transform inPortal;
+    public Image icon;
+    private bool isScene5;
+
+    protected override void Start()
+    {
+        Radar.Instance.RegisterRadarObject(gameObject, icon);
+        inPortal = FindObjectOfType<StepTroughPortalIn>().transform;
+        string sceneName = SceneManager.GetActiveScene().name;
+        isScene5 = sceneName.Equals("Level5");
+    }
+
+    public override void TakeDamage(float damage)
+    {
+        // Swaps the two portal positions through a temporary.
+        Vector3 pom = inPortal.position;
+        inPortal.position = transform.position;
+        transform.position = pom;
+        if (isScene5)
+        {
+            inPortal.rotation = Quaternion.FromToRotation(Vector3.up, inPortal.position);
+            transform.rotation = Quaternion.FromToRotation(Vector3.up, transform.position);
+        }
+    }
+}
