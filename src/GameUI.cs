@@ -193,6 +193,7 @@ public class GameUI : MonoBehaviour
     void OnNextLevel(string s)
     {
         transform.FindChild("Game UI").FindChild("Pads").gameObject.SetActive(false);
+        helperLoadingLevel(s);
 
     }
     void animateNewWaveBanner()

@@ -57,6 +57,7 @@ public class Player : LivingEntity
     SkinnedMeshRenderer playerRenderer;
     MyTouchPad myTouchPad;
     MyTouchPadButton myTouchPadButton;
+    VirtualJoystickTurnAround turnJoystick;
 
     int playerDeath;
     Vector3 directionTransformed;
@@ -143,6 +144,11 @@ public class Player : LivingEntity
             // levels.
             myTouchPadButton = FindObjectOfType<MyTouchPadButton>();
             myTouchPad = FindObjectOfType<MyTouchPad>();
+        }
+        else
+        {
+            // The aiming joystick knows when the player fires in the other levels.
+            turnJoystick = FindObjectOfType<VirtualJoystickTurnAround>();
         }
         animator = GetComponent<Animator>();        
     }
@@ -271,7 +277,7 @@ public class Player : LivingEntity
             }
             else
             {
-                if (SimpleJoystick.CanFire)
+                if (turnJoystick.canFire)
                 {
                     gunController.OnTriggerHold();
                 }

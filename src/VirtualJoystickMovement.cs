@@ -1,3 +1,4 @@
+using CnControls;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -26,6 +27,9 @@ public class VirtualJoystickMovement : MonoBehaviour, IDragHandler, IPointerUpHa
     private Image joystickImg;
     //Posicao para onde o joystick aponta
     private Vector3 inputVector;
+    // Registered with CnInputManager while enabled, so Player reads this joystick.
+    private VirtualAxis horizontalAxis = new VirtualAxis("Horizontal");
+    private VirtualAxis verticalAxis = new VirtualAxis("Vertical");
 
     //definir um header para definir alfa dos gizmos
     [Header("Color Percents")]
@@ -230,6 +234,24 @@ public class VirtualJoystickMovement : MonoBehaviour, IDragHandler, IPointerUpHa
         dots.color = new Color(mainColor.r, mainColor.g, mainColor.b, 0f);
         // Release zeroes inputVector, so Horizontal and Vertical go back to the input axes.
         container.SetActive(!autohide);
+    }
+
+    private void OnEnable()
+    {
+        CnInputManager.RegisterVirtualAxis(horizontalAxis);
+        CnInputManager.RegisterVirtualAxis(verticalAxis);
+    }
+
+    private void OnDisable()
+    {
+        CnInputManager.UnregisterVirtualAxis(horizontalAxis);
+        CnInputManager.UnregisterVirtualAxis(verticalAxis);
+    }
+
+    private void Update()
+    {
+        horizontalAxis.Value = Horizontal();
+        verticalAxis.Value = Vertical();
     }
 
     //metodo para ler o movimento do joystck 

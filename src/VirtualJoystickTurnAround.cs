@@ -1,3 +1,4 @@
+using CnControls;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -18,6 +19,9 @@ public class VirtualJoystickTurnAround : MonoBehaviour, IDragHandler, IPointerUp
     private Image bgImg;
     private Image joystickImg;
     private Vector3 inputVector;
+    // Registered with CnInputManager while enabled, so Player reads this joystick.
+    private VirtualAxis horizontalAxis = new VirtualAxis("HorizontalTurn");
+    private VirtualAxis verticalAxis = new VirtualAxis("VerticalTurn");
 
     public bool canFire;
 
@@ -213,6 +217,24 @@ public class VirtualJoystickTurnAround : MonoBehaviour, IDragHandler, IPointerUp
 
         // Hides the container again only when autohide is on.
         container.SetActive(!autohide);
+    }
+
+    private void OnEnable()
+    {
+        CnInputManager.RegisterVirtualAxis(horizontalAxis);
+        CnInputManager.RegisterVirtualAxis(verticalAxis);
+    }
+
+    private void OnDisable()
+    {
+        CnInputManager.UnregisterVirtualAxis(horizontalAxis);
+        CnInputManager.UnregisterVirtualAxis(verticalAxis);
+    }
+
+    private void Update()
+    {
+        horizontalAxis.Value = Horizontal();
+        verticalAxis.Value = Vertical();
     }
 
     public float Horizontal()
