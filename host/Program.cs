@@ -23,6 +23,7 @@ public static class Program
             }
         }
         Application.persistentDataPath = data;
+        System.IO.Directory.CreateDirectory(data);
         Engine.LogSink = Console.WriteLine;
         Scenes.Register();
         if (!Engine.HasScene(scene))

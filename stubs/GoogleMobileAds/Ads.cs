@@ -59,6 +59,9 @@ namespace GoogleMobileAds.Api
             }
         }
 
+        // A new start of the game (Engine.Reset) gets a new ad client.
+        internal static void Forget() { instance = null; }
+
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;

@@ -254,6 +254,9 @@ namespace UnityEngine
             Debug.Log("Android: new " + className + "(" + Join(args) + ")");
         }
 
+        // An object handed back by a call: named after the call that gave it.
+        AndroidJavaObject(string className, bool result) { this.className = className; }
+
         protected static string Join(object[] args)
         {
             List<string> parts = new List<string>();
@@ -295,7 +298,7 @@ namespace UnityEngine
             }
             if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)))
             {
-                return (T)(object)new AndroidJavaObject(name);
+                return (T)(object)new AndroidJavaObject(name, true);
             }
             return default(T);
         }

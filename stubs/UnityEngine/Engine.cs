@@ -61,6 +61,7 @@ namespace UnityEngine
             Sounds.Clear();
             QuitRequested = false;
             PlayerPrefs.Reload();
+            GoogleMobileAds.Api.RewardBasedVideoAd.Forget();
         }
 
         public static void AddScene(string name, Action build) { scenes[name] = build; }
