@@ -14,6 +14,8 @@ namespace UnityEngine
         public const float FrameLength = 0.02f;
 
         internal static List<GameObject> objects = new List<GameObject>();
+        // Counts changes to objects, components and active states, for the physics' collider list.
+        internal static int version;
         internal static bool makingPrefab;
         static int building;
         static List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
@@ -21,7 +23,7 @@ namespace UnityEngine
         static List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>> invokes = new List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>>();
         static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static Dictionary<Type, List<FieldInfo>> copiedFields = new Dictionary<Type, List<FieldInfo>>();
         internal static List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static string activeScene = "";
@@ -237,7 +239,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void Register(GameObject go) { objects.Add(go); }
+        internal static void Register(GameObject go)
+        {
+            objects.Add(go);
+            version++;
+        }
 
         internal static List<T> Find<T>()
         {
@@ -285,6 +291,7 @@ namespace UnityEngine
 
         internal static void Activated(GameObject go)
         {
+            version++;
             if (!Live(go) || !go.activeInHierarchy)
             {
                 return;
@@ -327,6 +334,7 @@ namespace UnityEngine
 
         internal static void Deactivated(GameObject go)
         {
+            version++;
             if (!Live(go))
             {
                 return;
@@ -371,6 +379,7 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
+            version++;
             if (c is MonoBehaviour && Live(c.gameObject) && c.gameObject.activeInHierarchy)
             {
                 MonoBehaviour b = (MonoBehaviour)c;
@@ -468,12 +477,13 @@ namespace UnityEngine
             }
             go.destroyed = true;
             objects.Remove(go);
+            version++;
         }
 
         // Finds a method by name, private ones and those of base classes too.
         internal static MethodInfo Method(Type type, string name, int parameters)
         {
-            string key = type.FullName + "." + name + "/" + parameters;
+            var key = (type, name, parameters);
             MethodInfo found;
             if (methods.TryGetValue(key, out found))
             {

@@ -129,8 +129,16 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<long> touching = new HashSet<long>();
 
+        static List<Collider> cached;
+        static int cachedVersion = -1;
+
+        // Rebuilt only when an object, component or active state changed since the last call.
         static List<Collider> Colliders()
         {
+            if (cachedVersion == Engine.version)
+            {
+                return cached;
+            }
             List<Collider> list = new List<Collider>();
             foreach (GameObject go in Engine.objects)
             {
@@ -140,12 +148,14 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.components)
                 {
-                    if (c is Collider && ((Collider)c).enabled)
+                    if (c is Collider)
                     {
                         list.Add((Collider)c);
                     }
                 }
             }
+            cached = list;
+            cachedVersion = Engine.version;
             return list;
         }
 
@@ -170,7 +180,7 @@ namespace UnityEngine
                     agent.Walk(dt);
                 }
             }
-            List<Collider> colliders = Colliders();
+            List<Collider> colliders = Colliders().FindAll(c => c.Live);
             List<Collider> solid = colliders.FindAll(c => !c.isTrigger && Body(c) == null);
             foreach (Collider c in colliders)
             {
@@ -322,6 +332,10 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 float d;
+                if (!c.Live)
+                {
+                    continue;
+                }
                 if (InMask(c, layerMask, queryTriggerInteraction) && Intersect(ray, c, out d) && d <= best)
                 {
                     best = d;
@@ -383,7 +397,7 @@ namespace UnityEngine
             List<Collider> list = new List<Collider>();
             foreach (Collider c in Colliders())
             {
-                if (!InMask(c, layerMask, QueryTriggerInteraction.Collide))
+                if (!c.Live || !InMask(c, layerMask, QueryTriggerInteraction.Collide))
                 {
                     continue;
                 }
