@@ -41,6 +41,21 @@ public class LevelTests
         return (980 + (d.x - 1) * 100).ToString("0") + " " + (20 + (d.z + 1) * 100).ToString("0");
     }
 
+    // Brings in enemies of the first wave far from the player and kills them.
+    static void KillMore(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Object.Instantiate(Play.Find<Spawner>().waves[0].enemy, new Vector3(6, 0, 6), Quaternion.identity);
+        }
+        Play.Do("wait 0.02");
+        foreach (Enemy enemy in Enemies().Where(e => e.transform.position.x > 5))
+        {
+            Kill(enemy);
+        }
+        Play.Do("wait 0.02");
+    }
+
     static void Kill(Enemy enemy)
     {
         enemy.TakeHit(10, enemy.transform.position, Vector3.forward);
@@ -213,5 +228,71 @@ public class LevelTests
         Assert.Equal("Gun1(Clone)", Play.Find<Gun>().name);
         Play.Do("key Tab");
         Assert.Equal("Gun2(Clone)", Play.Find<Gun>().name);
+    }
+
+    [Fact]
+    public void EnemiesChaseLungeBleedDieAndLeaveTheRadar()
+    {
+        OpenLevel(1);
+        Enemy enemy = WaitForEnemy(3);
+        float far = Vector3.Distance(enemy.transform.position, Player().transform.position);
+        Play.Do("wait 0.5");
+        Assert.True(Vector3.Distance(enemy.transform.position, Player().transform.position) < far);
+        Transform radar = Play.Named("Radar").transform;
+        Assert.Equal(1, radar.childCount);
+        Play.Do("wait 1.5");
+        Assert.True(Player().health < 3);
+        enemy.TakeHit(1, enemy.transform.position, Vector3.forward);
+        Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "Blood Effect(Clone)" && p.transform.GetChild(0).GetComponent<ParticleSystem>().main.startColor == Color.red);
+        enemy.TakeHit(1, enemy.transform.position, Vector3.forward);
+        Animator animator = enemy.GetComponent<Animator>();
+        Assert.Contains(new[] { "Death1", "Death2", "Death3", "Death4" }, n => animator.GetBool(Animator.StringToHash(n)));
+        Assert.False(enemy.GetComponent<CapsuleCollider>().enabled);
+        Play.Do("wait 0.04");
+        Assert.Equal(0, radar.childCount);
+        Play.Do("wait 2");
+        Assert.True(enemy == null);
+    }
+
+    [Fact]
+    public void PlayerHurtDropsHeartsAndDeathEndsTheGame()
+    {
+        Level(1);
+        Play.Do("wait 0.1");
+        Player player = Player();
+        Animator heart3 = Play.Named("Heart3").GetComponent<Animator>();
+        player.TakeHit(1, Vector3.zero, Vector3.forward);
+        Assert.Contains(Animator.StringToHash("ReceiveDamage"), heart3.triggers);
+        Assert.Contains("Android: getSystemService.vibrate(200)", Engine.LogLines);
+        Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "Blood Effect(Clone)");
+        player.TakeHit(1, Vector3.zero, Vector3.forward);
+        player.TakeHit(1, Vector3.zero, Vector3.forward);
+        Assert.Equal(1, PlayerPrefs.GetInt("playerDeath", 0));
+        Play.Do("wait 1.6");
+        Assert.Contains("Ads: interstitial requested (interstitial-unit)", Engine.LogLines);
+        Assert.Null(Play.Named("Player"));
+        Play.Do("wait 1.5");
+        Assert.Equal(0.9f, Play.Named("Fade").GetComponent<Image>().color.a, 2);
+        Assert.Contains("text Game Over Score: 0000000", Play.Show());
+        Assert.Contains("button RestartWave", Play.Show());
+    }
+
+    [Fact]
+    public void KillsScoreWithTheStreakAndEveryTenthHitGivesADiamond()
+    {
+        Level(1);
+        Play.Do("wait 0.1");
+        KillMore(3);
+        // 20 + 30 + 40
+        Assert.Equal(90, ScoreKeeper.Score);
+        string shown = Play.Show();
+        Assert.Contains("text Score UI: 0000090", shown);
+        Assert.Contains("text Hits Text: 3", shown);
+        Assert.Matches("slider Streak = (0.9[0-9]|1)\n", shown);
+        KillMore(7);
+        Play.Do("click PauseGame");
+        Play.Do("click ReturnToMainMenu");
+        Play.Do("wait 0.5");
+        Assert.Equal(1, SaveAndLoadManager.Instance.Diamonds);
     }
 }
