@@ -61,6 +61,15 @@ public class LevelTests
         enemy.TakeHit(10, enemy.transform.position, Vector3.forward);
     }
 
+    // Keeps the enemies away.
+    static void NoEnemies()
+    {
+        foreach (Spawner.Wave wave in Play.Find<Spawner>().waves)
+        {
+            wave.timeBetweenSpawns = 100;
+        }
+    }
+
     // Makes the waves short: one enemy each, spawned at once.
     static void OneEnemyWaves()
     {
@@ -294,5 +303,222 @@ public class LevelTests
         Play.Do("click ReturnToMainMenu");
         Play.Do("wait 0.5");
         Assert.Equal(1, SaveAndLoadManager.Instance.Diamonds);
+    }
+
+    [Fact]
+    public void ExtraHealthRestoresAHurtPlayerOnlyAndTheHearts()
+    {
+        OpenLevel(1);
+        Play.Do("wait 0.1");
+        Player player = Player();
+        GameObject pickup = Object.Instantiate(Play.Find<Spawner>().extraHealth, new Vector3(3, 1.5f, 0), Quaternion.identity);
+        // At full health the player leaves it.
+        player.transform.position = new Vector3(3, 0, 0);
+        Play.Do("wait 0.1");
+        Assert.True(pickup != null);
+        player.transform.position = Vector3.zero;
+        Play.Do("wait 0.1");
+        player.TakeHit(1, Vector3.zero, Vector3.forward);
+        player.transform.position = new Vector3(3, 0, 0);
+        Play.Do("wait 0.1");
+        Assert.Equal(3f, player.health);
+        Assert.True(pickup == null);
+        Assert.Contains(Animator.StringToHash("RecoverHealth"), Play.Named("Heart1").GetComponent<Animator>().triggers);
+    }
+
+    [Fact]
+    public void ExplosiveTileHurtsOnceThenBursts()
+    {
+        OpenLevel(1);
+        NoEnemies();
+        Play.Do("wait 5.2");
+        TileAreaExplosion tile = Play.Find<TileAreaExplosion>();
+        Assert.NotNull(tile);
+        Player player = Player();
+        float health = player.health;
+        player.transform.position = tile.transform.position;
+        Play.Do("wait 0.1");
+        Assert.Equal(health - 1, player.health);
+        Assert.True(tile == null);
+        Assert.Contains(Object.FindObjectsOfType<ExplosionEffect>(), e => e.name == "Toxic Explosion Effect(Clone)");
+    }
+
+    [Fact]
+    public void ShotObstaclePulsesExplodesHurtsAndReturnsOnRestart()
+    {
+        Level(1);
+        NoEnemies();
+        Play.Do("wait 0.1");
+        Obstacle obstacle = Object.FindObjectsOfType<Obstacle>().OrderBy(o => o.transform.position.magnitude).First();
+        Vector3 scale = obstacle.transform.localScale;
+        Player().transform.position = obstacle.transform.position + new Vector3(1, -1, 0);
+        for (int i = 0; i < 3; i++)
+        {
+            obstacle.TakeHit(1, obstacle.transform.position, Vector3.forward);
+        }
+        Play.Do("wait 0.5");
+        Assert.NotEqual(scale, obstacle.transform.localScale);
+        Play.Do("wait 2.6");
+        Assert.False(obstacle.gameObject.activeSelf);
+        Assert.Equal(2f, Player().health);
+        Assert.Contains("Explosion 2D 1", Play.Show());
+        Play.Find<Spawner>().restartWave();
+        Assert.True(obstacle.gameObject.activeSelf);
+        Assert.Equal(3f, obstacle.health);
+    }
+
+    [Fact]
+    public void PortalsCarryThePlayerAndSwapWhenTheOutPortalIsShot()
+    {
+        OpenLevel(2);
+        Play.Do("wait 0.1");
+        Transform portalIn = Play.Find<StepTroughPortalIn>().transform;
+        Transform portalOut = Play.Find<StepTroughPortalOut>().transform;
+        Vector3 exit = portalOut.position;
+        Vector3 entry = portalIn.position;
+        Player().transform.position = new Vector3(entry.x, 0, entry.z);
+        Play.Do("wait 0.06");
+        Assert.Equal(exit.x, Player().transform.position.x, 2);
+        Assert.Equal(exit.z, Player().transform.position.z, 2);
+        Assert.NotEqual(entry, portalIn.position);
+        Assert.True(Vector3.Distance(portalIn.position, portalOut.position) >= 10);
+        Vector3 newEntry = portalIn.position;
+        Player().transform.position = Vector3.zero;
+        Play.Do("wait 0.06");
+        GameObject shot = PoolManager.Instance.ReuseObject(PoolManager.Instance.prefabGO, portalOut.position + new Vector3(0, 0, -1.5f), Quaternion.identity);
+        shot.GetComponent<Projectile>().StartObject();
+        Play.Do("wait 0.2");
+        Assert.Equal(newEntry, portalOut.position);
+        Assert.Equal(exit, portalIn.position);
+    }
+
+    [Fact]
+    public void RadarPlacesIconsAroundItFromThePlayersView()
+    {
+        OpenLevel(1);
+        Enemy enemy = WaitForEnemy(3);
+        enemy.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+        enemy.transform.position = new Vector3(0, 0, 3);
+        Play.Do("wait 0.3");
+        Transform radar = Play.Named("Radar").transform;
+        Transform icon = radar.GetChild(0);
+        // 3 units ahead, drawn twice as far, straight above the radar's centre.
+        Assert.Equal(radar.position.x, icon.position.x, 1);
+        Assert.Equal(radar.position.y + 6, icon.position.y, 1);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndMusicButNotAfterGameOver()
+    {
+        Level(1);
+        Play.Do("wait 0.1");
+        AudioManager.Instance.musicSources[0].Play();
+        Play.Do("key Escape");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Pause.IsPaused);
+        Assert.True(AudioManager.Instance.musicSources[0].isPaused);
+        float time = Time.time;
+        Play.Do("wait 1");
+        Assert.Equal(time, Time.time);
+        Play.Do("key Escape");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(AudioManager.Instance.musicSources[0].isPlaying);
+        Player().TakeHit(3, Vector3.zero, Vector3.forward);
+        Play.Do("wait 3.5");
+        Play.Do("key Escape");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Play.Named("Pause Panel"));
+    }
+
+    [Fact]
+    public void RestartAfterGameOverReplaysTheSameWave()
+    {
+        Level(1);
+        Play.Do("key Tab");
+        KillMore(2);
+        Assert.Equal(50, ScoreKeeper.Score);
+        Player().TakeHit(3, Vector3.zero, Vector3.forward);
+        Play.Do("wait 3.5");
+        Play.Do("click RestartWave");
+        Play.Do("wait 0.04");
+        string shown = Play.Show();
+        Assert.Contains("text Wave Title: - Wave 2 / 4 -", shown);
+        Assert.Contains("text Score UI: 0000000", shown);
+        Assert.Contains("entity Player at (0.0, 0.", shown);
+        Assert.Equal(3f, Player().health);
+        Assert.Equal(1, PlayerPrefs.GetInt("lastWaveActive", 0));
+        Assert.Contains("Analytics: restart32Event restart32=1", Engine.LogLines);
+    }
+
+    [Fact]
+    public void LevelOptionsOpenAndCloseAndTheMenuLoadsBack()
+    {
+        Level(1);
+        Play.Do("wait 0.1");
+        Play.Do("click PauseGame");
+        Play.Do("click ShowOptionsMenu");
+        Assert.Contains("slider Active3DSound", Play.Show());
+        Play.Do("key Escape");
+        Assert.True(Pause.IsPaused);
+        Play.Do("click TurnOffOptionsMenu");
+        Assert.DoesNotContain("slider Active3DSound", Play.Show());
+        Play.Do("click ReturnToMainMenu");
+        Assert.Equal(1f, Time.timeScale);
+        Play.Do("wait 0.06");
+        Assert.Matches("text LoadingText: Loading: [1-9][0-9]? %", Play.Show());
+        Play.Do("wait 0.3");
+        Assert.StartsWith("scene Menu", Play.Show());
+    }
+
+    [Fact]
+    public void SmallPlanetSizesHoldsAndThrowsOffBodies()
+    {
+        Level(5);
+        Play.Do("wait 0.04");
+        Transform planet = Play.Find<FauxGravityAttractor>().transform;
+        Assert.Equal(10f, planet.localScale.x);
+        Assert.Equal("Planet1", planet.GetComponent<Renderer>().sharedMaterial.name);
+        Assert.InRange(Player().transform.position.y, 10.8f, 11.1f);
+        Enemy enemy = WaitForEnemy(3);
+        Assert.InRange(enemy.transform.position.magnitude, 10.8f, 11.1f);
+        Play.Do("wait 0.5");
+        Assert.InRange(Player().transform.position.magnitude, 9.5f, 11f);
+        Assert.InRange(enemy.transform.position.magnitude, 9.5f, 11f);
+        Kill(enemy);
+        Quaternion turned = enemy.transform.rotation;
+        Play.Do("wait 0.5");
+        Assert.True(enemy.transform.position.magnitude > 11);
+        Assert.NotEqual(turned, enemy.transform.rotation);
+        Play.Do("key Tab");
+        Assert.Equal(11f, planet.localScale.x);
+        Assert.Contains("text Wave Title: - Wave 2 / 5 -", Play.Show());
+    }
+
+    [Fact]
+    public void CrosshairTurnsRedOnTargetsAndMainCrossHairHidesItself()
+    {
+        Level(4);
+        Crosshair crosshair = Play.Find<Crosshair>();
+        crosshair.DetectTargets(true);
+        Assert.Equal(1f, Mathf.Clamp01(crosshair.dot.color.r));
+        Assert.Equal(0f, crosshair.crosshair.color.g);
+        crosshair.DetectTargets(false);
+        Assert.Equal(Color.white, crosshair.dot.color);
+        MainCrossHair main = new GameObject("Main Cross Hair").AddComponent<MainCrossHair>();
+        Play.Do("wait 0.04");
+        Assert.False(main.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TutorialPlayerEquipsTheFirstGun()
+    {
+        Level(1);
+        GameObject tutorial = new GameObject("Tutorial Player");
+        GunController guns = tutorial.AddComponent<GunController>();
+        guns.weaponHold = tutorial.transform;
+        guns.allGuns = Player().GetComponent<GunController>().allGuns;
+        tutorial.AddComponent<PlayerTutorial1>();
+        Play.Do("wait 0.04");
+        Assert.Equal("Gun1(Clone)", tutorial.GetComponentInChildren<Gun>().name);
     }
 }
