@@ -223,14 +223,18 @@ public class LevelTests
     [Fact]
     public void HoldingTurnFiresPooledProjectilesAndShells()
     {
-        Level(1);
+        OpenLevel(1);
+        NoEnemies();
         Play.Do("wait 0.1");
+        Enemy target = Object.Instantiate(Play.Find<Spawner>().waves[0].enemy, new Vector3(5, 0, 0), Quaternion.identity);
+        target.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
         Play.Do("down Turn 980 120");
-        Play.Do("wait 0.5");
+        Play.Do("wait 0.7");
+        Assert.True(target.health <= 0);
+        Assert.Equal(20, ScoreKeeper.Score);
         int flying = Object.FindObjectsOfType<Projectile>().Length;
-        Assert.InRange(flying, 2, 4);
+        Assert.InRange(flying, 1, 4);
         Assert.NotEmpty(Object.FindObjectsOfType<Shell>());
-        Assert.Contains(Object.FindObjectsOfType<Projectile>(), p => p.transform.position.x > 3);
         Play.Do("up Turn");
         Play.Do("wait 1.5");
         Assert.Empty(Object.FindObjectsOfType<Projectile>());

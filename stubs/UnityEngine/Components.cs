@@ -142,7 +142,10 @@ namespace UnityEngine
         {
             isPlaying = true;
             isPaused = false;
-            Record(clip, "play", volume);
+            if (clip != null)
+            {
+                Record(clip, "play", volume);
+            }
         }
         public void Pause()
         {
