@@ -180,18 +180,6 @@ namespace UnityEngine
             }
         }
 
-        // Sends a message to every live behaviour, as the player does for OnApplicationPause.
-        public static void SendToAll(string message, params object[] args)
-        {
-            foreach (MonoBehaviour b in Behaviours())
-            {
-                if (b.started && b.isActiveAndEnabled)
-                {
-                    Message(b, message, args);
-                }
-            }
-        }
-
         static List<MonoBehaviour> Behaviours()
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -758,10 +746,9 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float timeScale = 1;
         public static int renderedFrameCount { get; internal set; }
-        public static int frameCount { get { return renderedFrameCount; } }
     }
 
-    public enum KeyCode { None, Escape, Tab, R, Space, Return }
+    public enum KeyCode { None, Escape, Tab, R }
 
     public static class Input
     {

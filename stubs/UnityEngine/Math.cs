@@ -32,7 +32,6 @@ namespace UnityEngine
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
         public Vector3 normalized
@@ -153,7 +152,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromMatrix(r, u, f);
         }
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         // Columns of a rotation matrix to a quaternion.
         static Quaternion FromMatrix(Vector3 c0, Vector3 c1, Vector3 c2)

@@ -209,7 +209,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-        public void CancelInvoke() { Engine.CancelInvokes(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -295,11 +294,7 @@ namespace UnityEngine
             get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
@@ -317,7 +312,6 @@ namespace UnityEngine
             }
         }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
