@@ -217,6 +217,8 @@ public static class Levels
         BoxCollider area = go.AddComponent<BoxCollider>();
         area.isTrigger = true;
         area.size = new Vector3(1, 1, 0.2f);
+        // Laid flat, the area sits just above the tile it is on.
+        area.center = new Vector3(0, 0, -0.11f);
     }
 
     static void ExtraHealthPrefab(GameObject go)
@@ -235,15 +237,10 @@ public static class Levels
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0, 1, 0);
         go.AddComponent<Animator>();
-        Rigidbody body = go.AddComponent<Rigidbody>();
         if (level >= 5)
         {
+            go.AddComponent<Rigidbody>();
             go.AddComponent<FauxGravityBody>();
-        }
-        else
-        {
-            // Walked by its agent; the kinematic body only lets triggers see it.
-            body.isKinematic = true;
         }
         Enemy enemy = go.AddComponent<Enemy>();
         enemy.startingHealth = 2;

@@ -112,20 +112,17 @@ public class LevelTests
         Kill(first);
         Play.Do("wait 0.04");
         Assert.Contains("text Enemies Remaining: 2", Play.Show());
-        // The player has not moved: the next enemy comes on his tile.
-        Enemy second = null;
-        for (int i = 0; i < 100 && second == null; i++)
+        // The player has not moved: the next enemy comes on his tile, which flashes first.
+        Renderer tile = Play.Find<MapGenerator>().GetTileFromPosition(Player().transform.position).GetComponent<Renderer>();
+        bool flashed = false;
+        for (int i = 0; i < 100 && !flashed; i++)
         {
             Play.Do("wait 0.02");
-            second = Enemies().FirstOrDefault(e => e != first);
+            flashed = tile.material.color != Color.white;
         }
-        Assert.True(new Vector2(second.transform.position.x, second.transform.position.z).magnitude < 0.5f);
-        foreach (Enemy e in Enemies())
-        {
-            Kill(e);
-        }
-        Enemy third = WaitForEnemy(4);
-        Kill(third);
+        Assert.True(flashed);
+        Kill(WaitForEnemy(2));
+        Kill(WaitForEnemy(4));
         Play.Do("wait 0.04");
         Assert.Contains("text Wave Title: - Wave 2 / 4 -", Play.Show());
     }

@@ -92,7 +92,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool useGravity = true;
-        public bool isKinematic;
         public bool freezeRotation;
         public float mass = 1;
         Vector3 force, torque;
@@ -105,11 +104,6 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            if (isKinematic)
-            {
-                force = torque = Vector3.zero;
-                return;
-            }
             velocity = velocity + (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             angularVelocity = angularVelocity + torque / mass * dt;
             force = torque = Vector3.zero;
@@ -185,7 +179,7 @@ namespace UnityEngine
             foreach (Collider c in colliders)
             {
                 Rigidbody body = Body(c);
-                if (c.isTrigger || body == null || body.isKinematic)
+                if (c.isTrigger || body == null)
                 {
                     continue;
                 }
@@ -207,8 +201,7 @@ namespace UnityEngine
             Triggers(colliders);
         }
 
-        // Colliders that begin to overlap, one a trigger and one carrying a Rigidbody, tell both
-        // objects.
+        // Colliders that begin to overlap, one of them a trigger, tell both objects.
         static void Triggers(List<Collider> colliders)
         {
             HashSet<long> now = new HashSet<long>();
@@ -219,10 +212,6 @@ namespace UnityEngine
                 foreach (Collider o in colliders)
                 {
                     if (o == t || (o.isTrigger && o.id < t.id) || o.transform.root == t.transform.root)
-                    {
-                        continue;
-                    }
-                    if (Body(t) == null && Body(o) == null)
                     {
                         continue;
                     }
