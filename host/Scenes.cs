@@ -114,7 +114,7 @@ public static class Scenes
             }
             if (entity != null && !(entity is Obstacle))
             {
-                s.AppendLine("entity " + go.name + " at " + go.transform.position + " health " + entity.health.ToString("0.##", Inv));
+                s.AppendLine("entity " + go.name + " at " + go.transform.position + " facing " + go.transform.forward + " health " + entity.health.ToString("0.##", Inv));
             }
             if (go.GetComponent<ExtraHealth>() != null)
             {

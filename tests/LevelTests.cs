@@ -522,4 +522,21 @@ public class LevelTests
         Play.Do("wait 0.04");
         Assert.Equal("Gun1(Clone)", tutorial.GetComponentInChildren<Gun>().name);
     }
+
+    [Fact]
+    public void ReloadKeyStopsFiringForTheReloadTime()
+    {
+        OpenLevel(1);
+        NoEnemies();
+        Play.Do("wait 0.1");
+        Play.Do("down Turn 980 120");
+        Play.Do("up Turn");
+        Play.Do("wait 1.2");
+        Play.Do("key R");
+        Play.Do("down Turn 980 120");
+        Play.Do("wait 0.5");
+        Assert.Empty(Object.FindObjectsOfType<Projectile>());
+        Play.Do("wait 0.6");
+        Assert.NotEmpty(Object.FindObjectsOfType<Projectile>());
+    }
 }
