@@ -539,4 +539,34 @@ public class LevelTests
         Play.Do("wait 0.6");
         Assert.NotEmpty(Object.FindObjectsOfType<Projectile>());
     }
+
+    [Fact]
+    public void PlanetBulletsBendAroundThePlanet()
+    {
+        Level(5);
+        Play.Do("wait 1");
+        Play.Do("down TouchPadButton 900 100");
+        Play.Do("wait 0.5");
+        Projectile[] flying = Object.FindObjectsOfType<Projectile>();
+        Assert.NotEmpty(flying);
+        // A straight shot from the surface would be some 15 units out by now.
+        Assert.All(flying, p => Assert.InRange(p.transform.position.magnitude, 9f, 12.5f));
+    }
+
+    [Fact]
+    public void SideOnLevelMovesTheOutPortalASecondAfterThePlayerComesThrough()
+    {
+        OpenLevel(3);
+        NoEnemies();
+        Play.Do("wait 0.1");
+        Transform portalIn = Play.Find<StepTroughPortalIn>().transform;
+        Transform portalOut = Play.Find<StepTroughPortalOut>().transform;
+        Vector3 exit = portalOut.position;
+        Player().transform.position = new Vector3(portalIn.position.x, 0, portalIn.position.z);
+        Play.Do("wait 0.5");
+        Assert.Equal(exit, portalOut.position);
+        Play.Do("wait 0.6");
+        Assert.NotEqual(exit, portalOut.position);
+        Assert.True(Vector3.Distance(portalIn.position, portalOut.position) >= 10);
+    }
 }
