@@ -723,7 +723,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
                     {
                         continue;
                     }
