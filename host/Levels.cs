@@ -43,7 +43,7 @@ public static class Levels
             map.obstaclePrefab = Engine.MakePrefab("Obstacle", ObstaclePrefab).transform;
         }
 
-        Player player = PlayerObject(level, guns);
+        PlayerObject(level, guns);
         if (level == 6)
         {
             Kit.Obj("Player Follower", null).AddComponent<PlayerFollower>();
@@ -261,7 +261,7 @@ public static class Levels
         }
     }
 
-    static Player PlayerObject(int level, Gun[] guns)
+    static void PlayerObject(int level, Gun[] guns)
     {
         GameObject go = Kit.Obj("Player", null);
         go.tag = "Player";
@@ -295,7 +295,6 @@ public static class Levels
         {
             player.skinMaterial[i] = Kit.Material("Skin" + (i + 1), new Color(0.1f * i, 0.5f, 0.5f));
         }
-        return player;
     }
 
     static GameObject Joystick(string name, Transform parent, bool turn)

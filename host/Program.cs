@@ -1,9 +1,6 @@
 // The start: builds the scenes from code, runs the frame loop and turns typed commands into input.
 using System;
-using System.Globalization;
-using System.Text;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class Program
 {

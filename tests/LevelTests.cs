@@ -520,7 +520,7 @@ public class LevelTests
         guns.allGuns = Player().GetComponent<GunController>().allGuns;
         tutorial.AddComponent<PlayerTutorial1>();
         Play.Do("wait 0.04");
-        Assert.Equal("Gun1(Clone)", tutorial.GetComponentInChildren<Gun>().name);
+        Assert.Equal("Gun1(Clone)", guns.weaponHold.GetChild(0).name);
     }
 
     [Fact]

@@ -135,23 +135,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T GetComponentInChildren<T>()
-        {
-            T own = GetComponent<T>();
-            if (own != null)
-            {
-                return own;
-            }
-            foreach (Transform child in transform.children)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
     }
 
     public class Component : Object
@@ -162,7 +145,6 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -211,7 +193,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -227,7 +209,6 @@ namespace UnityEngine
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
