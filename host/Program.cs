@@ -29,6 +29,8 @@ public static class Program
             return 2;
         }
         Engine.Start(scene);
+        // As on a device, the first frame (Awake, Start, the first Update) runs before any input.
+        Engine.Frame();
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
