@@ -361,6 +361,15 @@ public class Enemy : LivingEntity
         }
     }
 
+    // The player outlives the enemies, so each one leaves his death event as it goes.
+    void OnDestroy()
+    {
+        if (targetEntity != null)
+        {
+            targetEntity.OnDeath -= OnTargetDeath;
+        }
+    }
+
     // When target is dead
     void OnTargetDeath()
     {
@@ -408,9 +417,9 @@ public class Enemy : LivingEntity
                 AudioManager.Instance.PlaySound2D("Enemy Attack", 1f);
             }
 
-            // Progress is a fixed amount per frame, not real time. At a 0.02 fixed step, the lunge
-            // lasts about 17 frames.
-            percent += Time.fixedDeltaTime * attackSpeed;
+            // Progress follows game time, so the lunge lasts 1 / attackSpeed seconds at any frame
+            // rate; about 17 frames at 50 frames a second.
+            percent += Time.deltaTime * attackSpeed;
 
             // 4(p - p²) gives 0 at p = 0, 1 at p = 0.5 and 0 at p = 1, an out-and-back path. At p
             // = 0.25 it is 0.75.

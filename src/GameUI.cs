@@ -91,8 +91,9 @@ public class GameUI : MonoBehaviour
         gameUI.SetActive(true);
         gameOverUI.SetActive(false);
         scoreUI.gameObject.SetActive(true);
-        // Re-subscribes because OnGameOver unsubscribed. A restart without a prior game over would
-        // count each death twice.
+        // Re-subscribes because OnGameOver unsubscribed. Removing first keeps a restart without a
+        // prior game over from counting each death twice.
+        Enemy.OnDeathStatic -= EnemiesRemaining;
         Enemy.OnDeathStatic += EnemiesRemaining;
         fadePlane.color = Color.clear;
     }
@@ -146,6 +147,12 @@ public class GameUI : MonoBehaviour
     void EnemiesRemaining()
     {
         enemiesRemaining--;
+    }
+
+    void OnDestroy()
+    {
+        // The static event would otherwise keep this HUD after its scene is gone.
+        Enemy.OnDeathStatic -= EnemiesRemaining;
     }
 
     void OnNewWave(int waveNumber)

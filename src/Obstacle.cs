@@ -75,11 +75,12 @@ public class Obstacle : LivingEntity
         material.color = new Color(1f, 0.25f, 0.25f);
 
 
-        while (resizeCount < cycleTimes)
+        // A wave restart revives the obstacle; the pulsing then stops.
+        while (resizeCount < cycleTimes && isDead)
         {
             float percent = 0f;
 
-            while (percent <= 1)
+            while (percent <= 1 && isDead)
             {
                 percent += Time.deltaTime * resizeSpeed;
                 // 4(p - p²) is 0 at p = 0, 1 at p = 0.5 and back to 0 at p = 1. The object shrinks
@@ -101,6 +102,12 @@ public class Obstacle : LivingEntity
         transform.localScale = initialLocalScale;
         // Restored so a restarted wave shows the original colour.
         material.color = initialColor;
+
+        // A revived obstacle neither explodes nor hides.
+        if (!isDead)
+        {
+            yield break;
+        }
 
         Destroy(Instantiate(explosioGameObject, transform.position, Quaternion.identity), explosionLifeTime);
         Destroy(Instantiate(explosionEffect, transform.position, Quaternion.identity), explosionEffectLifeTime);

@@ -94,7 +94,18 @@ public class Pause : MonoBehaviour
     //pausar o jogo se sair da aplicacao
     void OnApplicationPause(bool pauseStatus)
     {
-        AudioManager.Instance.musicSources[AudioManager.Instance.activeMusicSourceIndex].Pause();
-        PauseGame();
+        // pauseStatus is true as the app goes to the background and false as it comes back (and
+        // as the scene starts); only going away pauses the game.
+        if (pauseStatus)
+        {
+            AudioManager.Instance.musicSources[AudioManager.Instance.activeMusicSourceIndex].Pause();
+            PauseGame();
+        }
+        // After game over or level complete PauseGame does nothing, so the music paused above
+        // plays again when the app comes back.
+        else if (!isPaused)
+        {
+            AudioManager.Instance.musicSources[AudioManager.Instance.activeMusicSourceIndex].UnPause();
+        }
     }
 }

@@ -47,6 +47,9 @@ public class Projectile : PoolObject
     /// </summary>
     public void StartObject()
     {
+        // A pooled projectile can come back before its last lifetime timer ran out; that timer
+        // must not end the new flight.
+        CancelInvoke("Destroy");
 
         // Only Level5 sets no lifetime timer; there the projectile flies until it hits something.
         if (!isScene5 && !isScene6)

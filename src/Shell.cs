@@ -20,6 +20,8 @@ public class Shell : PoolObject
         float force = Random.Range(forceMin, forceMax);
         myRigidbody.AddForce(transform.right * force);
         myRigidbody.AddTorque(Random.insideUnitSphere * force);
+        // A shell reused within two seconds still has the timer of its last use; it goes first.
+        CancelInvoke("Destroy");
         // Invoke finds Destroy by its name, so renaming the method stops this call.
         Invoke("Destroy", 2f);
     }

@@ -162,10 +162,10 @@ public class Spawner : MonoBehaviour
         }
 
         //Add Level Complete Sound
-        if (currentWaveNumber > 0)
+        if (currentWaveNumber > 0 && restartedInt == 0)
         {
             // currentWaveNumber is 0 only on the first call from Start. The sound therefore plays
-            // on every later call, including restarts and skips.
+            // on every later call that moves on, skips included, but not on a restart.
             AudioManager.Instance.PlaySound2D("Level Complete", 1);
         }
         // restartedInt of 0 advances to the next wave and 1 keeps the same one, so a restart
@@ -211,9 +211,9 @@ public class Spawner : MonoBehaviour
         yield return new WaitForSeconds(currentWave.timeBetweenSpawns);
         while (enemiesRemainingToSpawn > 0 && !isPlayerDeath)
         {
-            // Because the test is <=, up to maxEnemiesPresents + 1 enemies can be alive. When the
-            // cap is reached the loop still waits timeBetweenSpawnsEnemies and then tests again.
-            if (enemiesPresents <= maxEnemiesPresents)
+            // At most maxEnemiesPresents enemies are alive. When the cap is reached the loop still
+            // waits timeBetweenSpawnsEnemies and then tests again.
+            if (enemiesPresents < maxEnemiesPresents)
             {
                 // Both counters change before the flash delay. A kill during the flash then sees
                 // the enemy already counted as present.
@@ -283,9 +283,8 @@ public class Spawner : MonoBehaviour
             {
 
                 tileMat.color = Color.Lerp(initialColour, flashColour, Mathf.PingPong(spawnTimer * tileFlashSpeed, 1));
-                // This adds fixedDeltaTime each frame, not deltaTime, so how long the flash takes
-                // in real time depends on the frame rate.
-                spawnTimer += Time.fixedDeltaTime;
+                // The flash lasts spawnDelay seconds of game time, whatever the frame rate.
+                spawnTimer += Time.deltaTime;
                 yield return null;
             }
 

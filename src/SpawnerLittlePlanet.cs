@@ -140,7 +140,8 @@ public class SpawnerLittlePlanet : MonoBehaviour
 
         //Add Level Complete Sound
 
-        if (currentWaveNumber > 0)
+        // Not on a restart: nothing was completed.
+        if (currentWaveNumber > 0 && restartedInt == 0)
         {
             AudioManager.Instance.PlaySound2D("Level Complete", 1);
         }
@@ -205,7 +206,8 @@ public class SpawnerLittlePlanet : MonoBehaviour
         int aux = 0;
         while (enemiesRemainingToSpawn > 0 && !isPlayerDeath)
         {
-            if (enemiesPresents <= maxEnemiesPresents)
+            // At most maxEnemiesPresents enemies are alive.
+            if (enemiesPresents < maxEnemiesPresents)
             {
                 float xP, yP, zP;
 

@@ -138,16 +138,16 @@ public class StepTroughPortalIn : MonoBehaviour
             x = Random.Range(-0.7f * distanceToGo, 0.7f * distanceToGo);
             y = Random.Range(-0.7f * distanceToGo, 0.7f * distanceToGo);
             // Keeping x and y within 0.7 of the radius keeps x²+y² ≤ 0.98·r², so the square root
-            // stays real. Random.Range(-2, 2) returns -2..1, and Sign maps 0 to +1, so the
-            // positive side comes up three times in four.
+            // stays real. Random.Range(-2, 2) returns -2..1, and Sign maps 0 to +1, so each
+            // side comes up two times in four.
             z = Mathf.Sqrt(Mathf.Pow(distanceToGo, 2) - Mathf.Pow(x, 2) - Mathf.Pow(y, 2)) * Mathf.Sign(Random.Range(-2, 2));
         }
         else
         {
             z = 0;
             y = Random.Range(-0.7f * distanceToGo, 0.7f * distanceToGo);
-            // With |y| ≤ 0.7r the square root stays real; the sign pick favours +x three to one,
-            // as above.
+            // With |y| ≤ 0.7r the square root stays real; the sign pick gives each side of x even
+            // odds, as above.
             x = Mathf.Sqrt(Mathf.Pow(distanceToGo, 2) - Mathf.Pow(y, 2)) * Mathf.Sign(Random.Range(-2, 2));
         }
         return new Vector3(x, y, z);

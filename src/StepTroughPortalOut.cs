@@ -10,6 +10,7 @@ public class StepTroughPortalOut : LivingEntity
     Transform inPortal;
     public Image icon;
     private bool isScene5;
+    private bool isScene6;
 
     protected override void Start()
     {
@@ -17,6 +18,7 @@ public class StepTroughPortalOut : LivingEntity
         inPortal = FindObjectOfType<StepTroughPortalIn>().transform;
         string sceneName = SceneManager.GetActiveScene().name;
         isScene5 = sceneName.Equals("Level5");
+        isScene6 = sceneName.Equals("Level6");
     }
 
     public override void TakeDamage(float damage)
@@ -25,7 +27,8 @@ public class StepTroughPortalOut : LivingEntity
         Vector3 pom = inPortal.position;
         inPortal.position = transform.position;
         transform.position = pom;
-        if (isScene5)
+        // On the planet levels each portal is tilted to stand upright where it now is.
+        if (isScene5 || isScene6)
         {
             inPortal.rotation = Quaternion.FromToRotation(Vector3.up, inPortal.position);
             transform.rotation = Quaternion.FromToRotation(Vector3.up, transform.position);

@@ -235,6 +235,19 @@ public class LevelTests
         Play.Do("up Turn");
         Play.Do("wait 1.5");
         Assert.Empty(Object.FindObjectsOfType<Projectile>());
+        // A shot that hit at once and comes round the pool again flies its own whole lifetime.
+        Enemy block = Object.Instantiate(Play.Find<Spawner>().waves[0].enemy, new Vector3(-5, 0, 0), Quaternion.identity);
+        PoolManager pool = PoolManager.Instance;
+        GameObject shot = pool.ReuseObject(pool.prefabGO, block.transform.position, Quaternion.identity);
+        shot.GetComponent<Projectile>().StartObject();
+        Assert.False(shot.activeSelf);
+        Play.Do("wait 0.5");
+        for (int i = 0; i < pool.poolSize; i++)
+        {
+            pool.ReuseObject(pool.prefabGO, Vector3.up * 5, Quaternion.Euler(-90, 0, 0)).GetComponent<Projectile>().StartObject();
+        }
+        Play.Do("wait 0.7");
+        Assert.True(shot.activeSelf);
         Assert.Equal("Gun1(Clone)", Play.Find<Gun>().name);
         Play.Do("key Tab");
         Assert.Equal("Gun2(Clone)", Play.Find<Gun>().name);
@@ -391,6 +404,14 @@ public class LevelTests
         Play.Do("wait 0.2");
         Assert.Equal(newEntry, portalOut.position);
         Assert.Equal(exit, portalIn.position);
+        // On the planet the swapped portals stand upright where they now are.
+        Level(6);
+        Play.Do("wait 0.1");
+        portalIn = Play.Find<StepTroughPortalIn>().transform;
+        portalOut = Play.Find<StepTroughPortalOut>().transform;
+        portalOut.GetComponent<StepTroughPortalOut>().TakeHit(1, portalOut.position, Vector3.forward);
+        Assert.Equal(1f, Vector3.Dot(portalIn.up, portalIn.position.normalized), 3);
+        Assert.Equal(1f, Vector3.Dot(portalOut.up, portalOut.position.normalized), 3);
     }
 
     [Fact]
@@ -413,6 +434,9 @@ public class LevelTests
     {
         Level(1);
         Play.Do("wait 0.1");
+        // The start does not pause the level.
+        Assert.False(Pause.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
         AudioManager.Instance.musicSources[0].Play();
         Play.Do("key Escape");
         Assert.Equal(0f, Time.timeScale);
@@ -429,6 +453,11 @@ public class LevelTests
         Play.Do("key Escape");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Play.Named("Pause Panel"));
+        // Back from the background after game over, the music plays on.
+        Engine.ApplicationPause(true);
+        Assert.True(AudioManager.Instance.musicSources[0].isPaused);
+        Engine.ApplicationPause(false);
+        Assert.True(AudioManager.Instance.musicSources[0].isPlaying);
     }
 
     [Fact]

@@ -89,10 +89,25 @@ namespace UnityEngine
             }
         }
 
-        // Loads a scene at once, as the player does with the first scene.
+        // Loads a scene at once, as the player does with the first scene; its objects are told the
+        // application runs (OnApplicationPause(false)) just after they wake.
         public static void Start(string sceneName)
         {
             SwitchScene(sceneName);
+            ApplicationPause(false);
+        }
+
+        // Sends OnApplicationPause to every awake behaviour of the active objects: true as the
+        // application goes to the background, false as it comes back.
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour b in Behaviours())
+            {
+                if (b.awoken && !b.destroyed)
+                {
+                    Message(b, "OnApplicationPause", paused);
+                }
+            }
         }
 
         internal static void RequestScene(string name)
@@ -614,9 +629,9 @@ namespace UnityEngine
             invokes.Add(new KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>(owner, new KeyValuePair<string, float>(name, Time.time + time)));
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner)
+        internal static void CancelInvokes(MonoBehaviour owner, string name = null)
         {
-            invokes.RemoveAll(i => i.Key == (object)owner);
+            invokes.RemoveAll(i => i.Key == (object)owner && (name == null || i.Value.Key == name));
         }
 
         static void RunInvokes()

@@ -191,6 +191,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
     }
 
     public class Transform : Component
