@@ -37,21 +37,21 @@ public class PortalManager : MonoBehaviour
         if (!isScene5 && !isScene6)
         {
             map = FindObjectOfType<MapGenerator>();
-            map.OnGeneratedMap += Helper;
+            map.OnGeneratedMap += OnMapGenerated;
         }
         else
         {
-            FindObjectOfType<SpawnerLittlePlanet>().OnNewWave += Helper2;
+            FindObjectOfType<SpawnerLittlePlanet>().OnNewWave += OnNewWave;
             fauxGravityAttractor = FindObjectOfType<FauxGravityAttractor>().transform;
         }                
     }
 
-    private void Helper()
+    private void OnMapGenerated()
     {
         StartCoroutine(SpawnPortals());
     }
 
-    private void Helper2(int i)
+    private void OnNewWave(int waveNumber)
     {
         StartCoroutine(SpawnSpacialPortal());
     }
@@ -104,23 +104,23 @@ public class PortalManager : MonoBehaviour
     {
         float x, y, z;
         // Radius is the attractor's x scale plus the offset: scale 10 and offset 2 give 12.
-        float spawnPendent = fauxGravityAttractor.localScale.x + spacialPortalsOffset;
+        float spawnRadius = fauxGravityAttractor.localScale.x + spacialPortalsOffset;
         if (isScene5)
         {
 
             // |x| and |y| stay within 0.7r, so x² + y² ≤ 0.98r² and the square root stays real.
             // For r = 10, x = y = 7 gives z = ±1.41.
-            x = Random.Range(-0.7f * spawnPendent, 0.7f * spawnPendent);
-            y = Random.Range(-0.7f * spawnPendent, 0.7f * spawnPendent);
+            x = Random.Range(-0.7f * spawnRadius, 0.7f * spawnRadius);
+            y = Random.Range(-0.7f * spawnRadius, 0.7f * spawnRadius);
             // Range(-2, 2) returns -2 to 1 and Mathf.Sign(0) is 1, so each sign is equally likely.
-            z = Mathf.Sqrt(Mathf.Pow(spawnPendent, 2) - Mathf.Pow(x, 2) - Mathf.Pow(y, 2)) * Mathf.Sign(Random.Range(-2,2));         
+            z = Mathf.Sqrt(Mathf.Pow(spawnRadius, 2) - Mathf.Pow(x, 2) - Mathf.Pow(y, 2)) * Mathf.Sign(Random.Range(-2,2));         
         }
         else
         {
             // Level 6 uses a circle in the z = 0 plane: x = ±√(r² − y²).
             z = 0;
-            y = Random.Range(-0.7f * spawnPendent, 0.7f * spawnPendent);
-            x = Mathf.Sqrt(Mathf.Pow(spawnPendent, 2) - Mathf.Pow(y, 2)) * Mathf.Sign(Random.Range(-2, 2));
+            y = Random.Range(-0.7f * spawnRadius, 0.7f * spawnRadius);
+            x = Mathf.Sqrt(Mathf.Pow(spawnRadius, 2) - Mathf.Pow(y, 2)) * Mathf.Sign(Random.Range(-2, 2));
         }
         return new Vector3(x, y, z);
     }

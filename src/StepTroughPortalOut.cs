@@ -24,9 +24,9 @@ public class StepTroughPortalOut : LivingEntity
     public override void TakeDamage(float damage)
     {
         // Swaps the two portal positions through a temporary.
-        Vector3 pom = inPortal.position;
+        Vector3 inPortalPosition = inPortal.position;
         inPortal.position = transform.position;
-        transform.position = pom;
+        transform.position = inPortalPosition;
         // On the planet levels each portal is tilted to stand upright where it now is.
         if (isScene5 || isScene6)
         {
