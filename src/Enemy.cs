@@ -41,8 +41,8 @@ public class Enemy : LivingEntity
     Transform target;
     LivingEntity targetEntity;
 
-    // Materials of enemy
-    Renderer skinMaterial;
+    // Skin renderer of enemy
+    Renderer skinRenderer;
     Color originalColour;
 
     // Blood color of enemy
@@ -148,7 +148,7 @@ public class Enemy : LivingEntity
 
         animator = GetComponent<Animator>();
         animator.SetFloat(speedAnimation, 1f);
-        skinMaterial = transform.GetChild(0).gameObject.GetComponent<Renderer>();
+        skinRenderer = transform.GetChild(0).gameObject.GetComponent<Renderer>();
     }
 
     // Start script
@@ -206,7 +206,7 @@ public class Enemy : LivingEntity
             this.bloodColor = bloodColor;
 
             // Get skin material
-            skinMaterial.material = material;
+            skinRenderer.material = material;
 
             // Set characteristics values
             damage = Mathf.Ceil(targetEntity.startingHealth / hitsToKillPlayer);
@@ -403,8 +403,8 @@ public class Enemy : LivingEntity
 
         // This local shadows the field, so the colour restored at the end is the one from before
         // this attack.
-        Color originalColour = skinMaterial.material.color;
-        skinMaterial.material.color = new Color(1, 0.25f, 0.25f);
+        Color originalColour = skinRenderer.material.color;
+        skinRenderer.material.color = new Color(1, 0.25f, 0.25f);
 
         bool hasAppliedDamage = false;
         while (percent <= 1)
@@ -431,7 +431,7 @@ public class Enemy : LivingEntity
         }
 
         animator.SetFloat(speedAnimation, 1f);
-        skinMaterial.material.color = originalColour;
+        skinRenderer.material.color = originalColour;
         currentState = State.Chasing;
 
         // Level5 and Level6 move by transform, so the agent stays off there.

@@ -300,9 +300,9 @@ public class Spawner : MonoBehaviour
             }
             else
             {
-                GameObject explosionTileArae = Instantiate(tileAreaExplosion, spawnTile.position, Quaternion.identity);
-                explosionTileArae.transform.localScale = new Vector3(2f, .3f, 4);
-                explosionTileArae.transform.position = explosionTileArae.transform.position + Vector3.back;
+                GameObject explosionTileArea = Instantiate(tileAreaExplosion, spawnTile.position, Quaternion.identity);
+                explosionTileArea.transform.localScale = new Vector3(2f, .3f, 4);
+                explosionTileArea.transform.position = explosionTileArea.transform.position + Vector3.back;
             }
 
 

@@ -61,7 +61,7 @@ public class SpawnerLittlePlanet : MonoBehaviour
 
     private bool isPlayerDeath;
 
-    private Renderer planetMaterial;
+    private Renderer planetRenderer;
 
     private bool isScene5;
 
@@ -78,7 +78,7 @@ public class SpawnerLittlePlanet : MonoBehaviour
             playerEntity = FindObjectOfType<Player>();
         }
         fauxGravityAttractor = FindObjectOfType<FauxGravityAttractor>().GetComponent<Transform>();
-        planetMaterial = FindObjectOfType<FauxGravityAttractor>().GetComponent<Renderer>();
+        planetRenderer = FindObjectOfType<FauxGravityAttractor>().GetComponent<Renderer>();
         playerT = playerEntity.transform;
     }
 
@@ -163,23 +163,23 @@ public class SpawnerLittlePlanet : MonoBehaviour
             {
                 case 0:
                     fauxGravityAttractor.localScale = new Vector3(currentWave.sizePlanet, currentWave.sizePlanet, currentWave.sizePlanet);
-                    planetMaterial.material = currentWave.materialPlanet;
+                    planetRenderer.material = currentWave.materialPlanet;
                     break;
                 case 1:
                     fauxGravityAttractor.localScale = new Vector3(currentWave.sizePlanet, currentWave.sizePlanet, currentWave.sizePlanet);
-                    planetMaterial.material = currentWave.materialPlanet;
+                    planetRenderer.material = currentWave.materialPlanet;
                     break;
                 case 2:
                     fauxGravityAttractor.localScale = new Vector3(currentWave.sizePlanet, currentWave.sizePlanet, currentWave.sizePlanet);
-                    planetMaterial.material = currentWave.materialPlanet;
+                    planetRenderer.material = currentWave.materialPlanet;
                     break;
                 case 3:
                     fauxGravityAttractor.localScale = new Vector3(currentWave.sizePlanet, currentWave.sizePlanet, currentWave.sizePlanet);
-                    planetMaterial.material = currentWave.materialPlanet;
+                    planetRenderer.material = currentWave.materialPlanet;
                     break;
                 case 4:
                     fauxGravityAttractor.localScale = new Vector3(currentWave.sizePlanet, currentWave.sizePlanet, currentWave.sizePlanet);
-                    planetMaterial.material = currentWave.materialPlanet;
+                    planetRenderer.material = currentWave.materialPlanet;
                     break;
             }
             if (OnNewWave != null)
@@ -203,7 +203,7 @@ public class SpawnerLittlePlanet : MonoBehaviour
     {
         // Waits timeBetweenSpawns once before the first enemy appears.
         yield return new WaitForSeconds(currentWave.timeBetweenSpawns);
-        int aux = 0;
+        int spawnsInCycle = 0;
         while (enemiesRemainingToSpawn > 0 && !isPlayerDeath)
         {
             // At most maxEnemiesPresents enemies are alive.
@@ -231,8 +231,8 @@ public class SpawnerLittlePlanet : MonoBehaviour
                 {
                     // Outside Level5, two spawns out of every three use the z = 0 ring, and the
                     // third uses the full sphere.
-                    aux++;
-                    if (aux < 3)
+                    spawnsInCycle++;
+                    if (spawnsInCycle < 3)
                     {
                         zP = 0;
                         yP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
@@ -241,7 +241,7 @@ public class SpawnerLittlePlanet : MonoBehaviour
                     }
                     else
                     {
-                        aux = 0;
+                        spawnsInCycle = 0;
                         xP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
                         yP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
                         zP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign((float)(Random.Range(-2, 2)));
