@@ -42,7 +42,7 @@ public class AudioManager : MonoBehaviour
         }
 
         musicSources = new AudioSource[2];
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < musicSources.Length; i++)
         {
             GameObject newMusicSource = new GameObject("Music source " + (i + 1));
             musicSources[i] = newMusicSource.AddComponent<AudioSource>();

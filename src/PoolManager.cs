@@ -44,7 +44,7 @@ public class PoolManager : MonoBehaviour {
             for (int i = 0; i < poolSize; i++)
             {
                 // Each copy starts inactive; the ObjectInstance constructor disables it.
-                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab) as GameObject);
+                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab));
                 poolDictionary[poolKey].Enqueue(newObject);
                 newObject.SetParent(poolHolder.transform);
             }

@@ -42,7 +42,7 @@ public class ShellPoolManager : MonoBehaviour {
             for (int i = 0; i < poolSize; i++)
             {
                 // Copies start inactive and are parented under the holder.
-                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab) as GameObject);
+                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab));
                 poolDictionary[poolKey].Enqueue(newObject);
                 newObject.SetParent(poolHolder.transform);
             }

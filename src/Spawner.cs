@@ -246,7 +246,7 @@ public class Spawner : MonoBehaviour
                 // The tile's own colour is put back after the flash ends.
                 tileMat.color = initialColor;
                 //Spawn the enemy in the chosen tile
-                spawnedEnemy = Instantiate(currentWave.enemy, spawnTile.position + Vector3.up * 0, Quaternion.identity) as Enemy;
+                spawnedEnemy = Instantiate(currentWave.enemy, spawnTile.position + Vector3.up * 0, Quaternion.identity);
                 // The handler has to be attached for every enemy. Without it,
                 // enemiesRemainingAlive never reaches 0 and the wave never ends.
                 spawnedEnemy.OnDeath += OnEnemyDeath;

@@ -224,7 +224,7 @@ public class SpawnerLittlePlanet : MonoBehaviour
                     // Example: with r = 10, the point (7, 7) gives z = sqrt(100 - 49 - 49) ≈ 1.41.
                     // Random.Range(-2, 2) returns -2 to 1, so the sign is negative three times out
                     // of four and positive only for 1. A value of 0 gives a sign of +1.
-                    zP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign((float)(Random.Range(-2, 2)));
+                    zP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign(Random.Range(-2, 2));
 
                 }
                 else
@@ -236,7 +236,7 @@ public class SpawnerLittlePlanet : MonoBehaviour
                     {
                         zP = 0;
                         yP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
-                        xP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(zP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign((float)(Random.Range(-2, 2)));
+                        xP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(zP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign(Random.Range(-2, 2));
 
                     }
                     else
@@ -244,12 +244,12 @@ public class SpawnerLittlePlanet : MonoBehaviour
                         spawnsInCycle = 0;
                         xP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
                         yP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
-                        zP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign((float)(Random.Range(-2, 2)));
+                        zP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign(Random.Range(-2, 2));
 
                     }
                 }
 
-                spawnedEnemy = Instantiate(currentWave.enemy, new Vector3(xP, yP, zP), Quaternion.identity) as Enemy;
+                spawnedEnemy = Instantiate(currentWave.enemy, new Vector3(xP, yP, zP), Quaternion.identity);
                 spawnedEnemy.OnDeath += OnEnemyDeath;
                 spawnedEnemy.SetCharacteristics(currentWave.moveSpeed, currentWave.hitsToKillPlayer, currentWave.enemyHealth, currentWave.enemyMaterial, currentWave.bloodColor);
                 // Here the counters change only after the enemy has been created, not before the
@@ -275,13 +275,13 @@ public class SpawnerLittlePlanet : MonoBehaviour
             {
                 xPoint = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
                 yPoint = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
-                zPoint = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xPoint, 2f) - Mathf.Pow(yPoint, 2f)) * Mathf.Sign((float)(Random.Range(-2, 2)));
+                zPoint = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xPoint, 2f) - Mathf.Pow(yPoint, 2f)) * Mathf.Sign(Random.Range(-2, 2));
             }
             else
             {
                 zPoint = 0;
                 yPoint = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
-                xPoint = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(zPoint, 2f) - Mathf.Pow(yPoint, 2f)) * Mathf.Sign((float)(Random.Range(-2, 2)));
+                xPoint = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(zPoint, 2f) - Mathf.Pow(yPoint, 2f)) * Mathf.Sign(Random.Range(-2, 2));
             }
 
             // The pickup is turned so its up axis points away from the attractor.
