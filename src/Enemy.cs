@@ -123,7 +123,7 @@ public class Enemy : LivingEntity
         isScene5 = currentScene.Equals("Level5");
         isScene6 = currentScene.Equals("Level6");
 
-        // Set before line 219 reads the radius, so myCollisionRadius is 1 in Level3.
+        // Set before the radius is read below, so myCollisionRadius is 1 in Level3.
         if(isScene3)
             GetComponent<CapsuleCollider>().radius = 1f;
 

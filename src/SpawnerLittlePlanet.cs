@@ -222,8 +222,8 @@ public class SpawnerLittlePlanet : MonoBehaviour
                     yP = UnityEngine.Random.Range(-0.7f * radius, 0.7f * radius);
                     // x and y are limited to 0.7 of the radius, so the square root stays real.
                     // Example: with r = 10, the point (7, 7) gives z = sqrt(100 - 49 - 49) ≈ 1.41.
-                    // Random.Range(-2, 2) returns -2 to 1, so the sign is negative three times out
-                    // of four and positive only for 1. A value of 0 gives a sign of +1.
+                    // Random.Range(-2, 2) returns -2 to 1, and a value of 0 gives a sign of +1, so
+                    // each sign comes up two times in four.
                     zP = Mathf.Sqrt(Mathf.Pow(radius, 2f) - Mathf.Pow(xP, 2f) - Mathf.Pow(yP, 2f)) * Mathf.Sign(Random.Range(-2, 2));
 
                 }

@@ -1,4 +1,4 @@
-// Jobs 15–32, 34 and 35: the levels, through the host's scenes and commands.
+// The levels, through the host's scenes and commands.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

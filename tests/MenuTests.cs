@@ -1,4 +1,4 @@
-// Jobs 1–14 and 33: the intro, the menu, the options screen and the save data.
+// The intro, the menu, the options screen and the save data.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
