@@ -119,7 +119,10 @@ public static class Levels
             GameObject portalOut = Kit.Obj("Portal Out", null, new Vector3(0, 2, -5));
             portalOut.tag = "Portal";
             portalOut.layer = PortalLayer;
-            portalOut.AddComponent<SphereCollider>().isTrigger = true;
+            SphereCollider portalOutArea = portalOut.AddComponent<SphereCollider>();
+            portalOutArea.isTrigger = true;
+            // Reaches down to the height the player's gun fires at, so a shot can swap the portals.
+            portalOutArea.radius = 1;
             portalOut.AddComponent<StepTroughPortalOut>().icon = Icon("Portal Out Icon");
             Kit.Obj("Portal Manager", null).AddComponent<PortalManager>();
         }
