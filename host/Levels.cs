@@ -81,7 +81,7 @@ public static class Levels
                     bloodColor = Color.red,
                     materialPlanet = Kit.Material("Planet" + (i + 1), new Color(0.5f, 0.1f * i, 0.5f)),
                     sizePlanet = 10 + i,
-                    timeBetweenExtraHealth = 10
+                    timeBetweenExtraHealth = 2
                 };
             }
         }
@@ -106,7 +106,7 @@ public static class Levels
                     enemyHealth = 2,
                     bloodColor = Color.red,
                     timeBetweenExplosiveTiles = 4,
-                    timeBetweenExtraHealth = 10
+                    timeBetweenExtraHealth = 4
                 };
             }
         }
